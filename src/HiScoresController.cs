@@ -57,11 +57,6 @@ public class HiScoresController : MonoBehaviour {
 						swapped = true;
 						break;
 					}
-					else{
-						scores.Insert(a + 1, sObject);
-						swapped = true;
-						break;
-					}
 				}
 			}
 

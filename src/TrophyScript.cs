@@ -187,6 +187,7 @@ public class TrophyScript : MonoBehaviour {
 				}
 				if(secaoAtual!="pontuacoes"){
 					secaoAtual = "pontuacoes";
+					trocouSecao = true;
 				}
 			}
 			
@@ -200,8 +201,10 @@ public class TrophyScript : MonoBehaviour {
 				}
 				if(secaoAtual!="trofeus"){
 					secaoAtual = "trofeus";
+					trocouSecao = true;
 				}
 			}	
+			onTrocaSecao();
 			
 			
 			GUISkin originalSkin = GUI.skin;

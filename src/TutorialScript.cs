@@ -126,19 +126,6 @@ public class TutorialScript : MonoBehaviour {
 		"Ahora ya puedes comenzar a contrabanderar como las reclusas de Litchfield. ¡Vamos, ponte el traje naranja y a jugar!.",
 		"Agora, você já sabe tudo o que precisa pra controlar o esquema do contrabando interno em Litchfield. Coloque o uniforme laranja e vamos nessa!"));
 		
-		if(PreviewLabs.PlayerPrefs.GetString("lang") == "en"){
-			currentPlayButton = playButtonEN;
-		}
-		else if(PreviewLabs.PlayerPrefs.GetString("lang") == "es"){
-			currentPlayButton = playButtonES;
-		}
-		else if(PreviewLabs.PlayerPrefs.GetString("lang") == "pt"){
-			currentPlayButton = playButtonPT;
-		}
-		else{
-			currentPlayButton = playButtonEN;
-		}
-		
 		GameHUD = GameObject.Find("Game HUD").GetComponent<HUDScript>();
 		
 		//referencia do main gui
@@ -167,6 +154,19 @@ public class TutorialScript : MonoBehaviour {
 		
 		//language
 		lang = PreviewLabs.PlayerPrefs.GetString("lang");
+		
+		if(PreviewLabs.PlayerPrefs.GetString("lang") == "en"){
+			currentPlayButton = playButtonEN;
+		}
+		else if(PreviewLabs.PlayerPrefs.GetString("lang") == "es"){
+			currentPlayButton = playButtonES;
+		}
+		else if(PreviewLabs.PlayerPrefs.GetString("lang") == "pt"){
+			currentPlayButton = playButtonPT;
+		}
+		else{
+			currentPlayButton = playButtonEN;
+		}
 		
 		//desativa o tutorial automatico
 		if(PreviewLabs.PlayerPrefs.GetBool("tutorial")){
