@@ -109,11 +109,14 @@ public class RuleTests {
 		s.run("wait 3");
 		Assert.DoesNotContain("Object Nicky", s.screen);
 		powerUps.addItem("makeup");
-		for(int item = 0; item < 5; item++){
+		for(int item = 0; item < 4; item++){
 			powerUps.addItem("cigarette");
 		}
 		s.run("wait 0.1");
 		Assert.True(powerUps.nickyAvailable);
+		Assert.False(powerUps.piperAvailable);
+		powerUps.addItem("cigarette");
+		s.run("wait 0.1");
 		Assert.False(powerUps.crazyeyesAvailable);
 		Assert.True(powerUps.piperAvailable);
 		s.tap("Object nicky");
