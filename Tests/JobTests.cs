@@ -10,6 +10,15 @@ public class JobTests {
 		return Regex.Match(s.screen, "Label labelStyle \"(\\d{6})\"").Groups[1].Value;
 	}
 
+	// Two deliveries within the combo's two seconds score 2 and 4.
+	static void serveTwoInARow(Session s){
+		for(int tries = 0; tries < 50 && score(s) != "000006"; tries++){
+			if(!s.serve()){
+				s.run("wait 0.1");
+			}
+		}
+	}
+
 	static string inmates(Session s){
 		return string.Join("\n", s.screen.Split('\n').Where(l => l.StartsWith("Object inmate")));
 	}
@@ -127,11 +136,7 @@ public class JobTests {
 		using Session s = new Session();
 		s.startPlaying();
 		Assert.Contains("Label labelStyle \"15\"", s.screen);
-		for(int tries = 0; tries < 50 && score(s) != "000006"; tries++){
-			if(!s.serve()){
-				s.run("wait 0.1");
-			}
-		}
+		serveTwoInARow(s);
 		s.run("wait 0.3");
 		Assert.Contains("Label labelStyle \"000006\"", s.screen);
 		Assert.Contains("Text combo \"2x COMBO\"", s.screen);
@@ -204,11 +209,7 @@ public class JobTests {
 	public void gameOverShowsTheRunSavesItsScoreAndTweetsIt(){
 		using Session s = new Session();
 		s.startPlaying();
-		for(int tries = 0; tries < 50 && score(s) != "000006"; tries++){
-			if(!s.serve()){
-				s.run("wait 0.1");
-			}
-		}
+		serveTwoInARow(s);
 		s.run("wait 30");
 		Assert.Contains("Analytics screen: In Game - Game Over", s.log.ToString());
 		Assert.Contains("Label scoreGameOverStyle \"000006\"", s.screen);
@@ -268,13 +269,8 @@ public class JobTests {
 			first.tap("Toggle flagES off");
 			first.tap("Button backButtonStyle");
 			first.run("wait 3");
-			first.tap("Button playButtonES");
-			first.run("wait 2");
-			for(int page = 1; page < 11; page++){
-				first.tap("Button botaoNext");
-			}
-			first.tap("Button playButtonES");
-			first.run("wait 3");
+			first.playFromTheMenu();
+			Assert.Contains("Analytics screen: In Game - Playing", first.log.ToString());
 			first.serveFor(3);
 			first.run("wait 30", "quit");
 			makeup = BadgesManager.maquiagemEntregue;

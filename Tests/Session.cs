@@ -64,6 +64,10 @@ public class Session : IDisposable {
 	// From the first start to the game: the splash, the menu's play button, the tutorial's pages.
 	public void startPlaying(){
 		run("wait 7");
+		playFromTheMenu();
+	}
+
+	public void playFromTheMenu(){
 		tap("Button playButton");
 		run("wait 2");
 		for(int page = 1; page < 11; page++){
