@@ -59,10 +59,11 @@ public static class Levels {
 
 		GameObject main = make("Main Scripts", null);
 		main.AddComponent<AudioSource>();
+		// First, so that on a first run the language and music are set before the menu opens.
+		add<SettingsScript>(main);
 		MainGuiScript mainGui = add<MainGuiScript>(main);
 		mainGui.logo = logo;
 		mainGui.GameHUD = hud.gameObject;
-		add<SettingsScript>(main);
 		add<TrophyScript>(main);
 		TutorialScript tutorial = add<TutorialScript>(main);
 		for(int page = 1; page <= 11; page++){

@@ -70,6 +70,7 @@ public class JobTests {
 	public void settingsSwitchMusicEffectsAndLanguageAndSaveThem(){
 		using Session s = new Session("--language", "Spanish");
 		s.run("wait 7");
+		Assert.Contains("Button playButtonES", s.screen);
 		s.tap("Button configButtonStyle");
 		s.run("wait 2");
 		Assert.Contains("Box bgES", s.screen);
