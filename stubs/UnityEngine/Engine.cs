@@ -68,9 +68,7 @@ namespace UnityEngine {
 
 		// A fresh engine: no objects, levels or input, the clock at zero, Random seeded if asked.
 		public static void reset(int? seed){
-			foreach(GameObject o in objects.ToArray()){
-				Object.Destroy(o);
-			}
+			objects.Clear();
 			levels.Clear();
 			loading.Clear();
 			Input.clear();
