@@ -248,6 +248,10 @@ namespace UnityEngine {
 				if(r != null && r.material != null){
 					s.Append(" " + r.material.name);
 				}
+				Animator animator = o.GetComponent<Animator>();
+				if(animator != null && animator.state.Length > 0){
+					s.Append(" " + animator.state);
+				}
 				s.AppendLine();
 			}
 			foreach(GameObject o in objects){
