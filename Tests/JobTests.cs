@@ -142,7 +142,7 @@ public class JobTests {
 		Assert.Contains("Label labelStyle \"000006\"", s.screen);
 		Assert.Contains("Text combo \"2x COMBO\"", s.screen);
 		s.run("click 640 450");
-		Assert.Equal(0, GameObject.Find("Main Scripts").GetComponent<ScoreScript>().comboCount);
+		Assert.Equal(0, Session.script<ScoreScript>().comboCount);
 		s.balloon();
 		s.serve(false);
 		Assert.Contains("Label labelStyle \"14\"", s.screen);

@@ -5,15 +5,11 @@ using Xunit;
 
 public class RuleTests {
 
-	static T script<T>() where T : class {
-		return GameObject.Find("Main Scripts").GetComponent<T>();
-	}
-
 	[Fact]
 	public void highScoresKeepTheTenBestWithEqualScoresOrderedByCombo(){
 		using Session s = new Session();
 		s.run("wait 4");
-		HiScoresController scores = script<HiScoresController>();
+		HiScoresController scores = Session.script<HiScoresController>();
 		int[,] runs = { { 100, 3 }, { 50, 1 }, { 100, 5 }, { 100, 2 }, { 300, 1 }, { 20, 9 }, { 90, 4 }, { 10, 1 }, { 70, 2 }, { 60, 2 }, { 40, 8 }, { 30, 7 }, { 100, 4 } };
 		for(int i = 0; i < runs.GetLength(0); i++){
 			scores.addScore(new ScoreObject(runs[i, 0].ToString("000000"), "0001", "0002", runs[i, 1].ToString(), "00:00:10"));
@@ -28,7 +24,7 @@ public class RuleTests {
 	public void comboScoresTwiceItsCount_EveryFiftiethGivesALife_AndTheComboBreaksByItself(){
 		using Session s = new Session();
 		s.run("wait 7");
-		ScoreScript score = script<ScoreScript>();
+		ScoreScript score = Session.script<ScoreScript>();
 		for(int combo = 1; combo < 50; combo++){
 			score.countCombo();
 		}
@@ -51,7 +47,7 @@ public class RuleTests {
 	public void gameOverFiguresArePaddedAndTheTimeReadsHoursMinutesSeconds(){
 		using Session s = new Session();
 		s.startPlaying();
-		ScoreScript score = script<ScoreScript>();
+		ScoreScript score = Session.script<ScoreScript>();
 		score.comboCount = 617;
 		score.computeScore();
 		score.cigarettes = 42;
@@ -99,7 +95,7 @@ public class RuleTests {
 	public void helpersFillWithTheirOwnItemsAndARetryEmptiesThem(){
 		using Session s = new Session();
 		s.startPlaying();
-		PowerUpsController powerUps = script<PowerUpsController>();
+		PowerUpsController powerUps = Session.script<PowerUpsController>();
 		for(int item = 0; item < 9; item++){
 			powerUps.addItem("makeup");
 		}

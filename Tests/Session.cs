@@ -33,6 +33,11 @@ public class Session : IDisposable {
 		return folder;
 	}
 
+	// One of the scripts on the level's "Main Scripts" object.
+	public static T script<T>() where T : class {
+		return GameObject.Find("Main Scripts").GetComponent<T>();
+	}
+
 	public void run(params string[] commands){
 		foreach(string command in commands){
 			player.command(command);
