@@ -137,6 +137,10 @@ public class JobTests {
 		using Session s = new Session();
 		s.startPlaying();
 		Assert.Contains("Label labelStyle \"15\"", s.screen);
+		// An inmate walking in from the right has her balloon on her left.
+		MatchCollection walkers = Regex.Matches(s.screen, "\\(inmate\\) at (\\d+),\\d+\n.*\\(balao\\) at (\\d+)");
+		Assert.Contains(walkers, m => int.Parse(m.Groups[2].Value) < int.Parse(m.Groups[1].Value));
+		Assert.Contains(walkers, m => int.Parse(m.Groups[2].Value) > int.Parse(m.Groups[1].Value));
 		serveTwoInARow(s);
 		s.run("wait 0.3");
 		Assert.Contains("Label labelStyle \"000006\"", s.screen);
@@ -204,6 +208,7 @@ public class JobTests {
 		s.run("wait 4");
 		Assert.Contains("Analytics event: Exit fromPauseMenu", s.log.ToString());
 		Assert.Contains("Button playButtonEN", s.screen);
+		Assert.Equal(12.5f, GameObject.Find("timer").transform.position.y);
 	}
 
 	[Fact]

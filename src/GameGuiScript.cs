@@ -602,13 +602,6 @@ public class GameGuiScript : MonoBehaviour {
 			} else {
 				lifeString = tempLives.ToString();
 			}
-			//gameover
-			if(tempLives <= 0 && isGameOver == false) {
-				// The flag is set before openGameOver, so the pause it triggers sees isGameOver
-				// and opens no menu, and this branch runs only once per run.
-				isGameOver = true;
-				openGameOver();
-			}
 			
 			//cigarettes
 			int tempCigarettes = scoreScript.cigarettes;
@@ -653,6 +646,14 @@ public class GameGuiScript : MonoBehaviour {
 				durationString = String.Format ("{0:D2}:{1:D2}:{2:D2}", interval.Hours, interval.Minutes, interval.Seconds);
 			}
 
+			//gameover
+			if(tempLives <= 0 && isGameOver == false) {
+				// The flag is set before openGameOver, so the pause it triggers sees isGameOver
+				// and opens no menu, and this branch runs only once per run.
+				isGameOver = true;
+				openGameOver();
+			}
+
 			// On Android the Menu key pauses. When paused, Escape resumes, but only outside game
 			// over.
 			if(Application.platform == RuntimePlatform.Android) {
@@ -689,8 +690,7 @@ public class GameGuiScript : MonoBehaviour {
 		// after the panel has landed.
 		iTween.ValueTo(gameObject, iTween.Hash("from", gameOverPosInicial, "to", gameOverPosFinal, "time", 0.6f, "delay", 0f, "onupdate", "moveGameOver", "easetype", iTween.EaseType.easeOutQuart, "oncomplete", "checkBadges", "oncompletetarget", gameObject));
 		
-		// The score and lives strings were refreshed earlier in this Update. The contraband counts
-		// and the duration still hold the text from the previous frame.
+		// The score, lives, contraband counts and duration were all refreshed earlier in this Update.
 		hiScoreScript.addScore(new ScoreObject(scoreString, countCigarettes, countMakeup, highestCombo.ToString(), durationString));
 		
 		// Freezes input and the controllers. Because isGameOver is already true, no pause menu

@@ -165,6 +165,7 @@ public class HUDScript : MonoBehaviour {
 		crazyeyes.MoveTo(posCrazyOffScreen, 0.4f, baseDelay + 0.2f, EaseType.easeInCirc);
 		cigaretteButton.MoveTo(posCigButtonOffScreen, 0.4f, baseDelay + 0.1f, EaseType.easeOutCirc);
 		makeupButton.MoveTo(posMakeButtonOffScreen, 0.4f, baseDelay, EaseType.easeOutCirc);
+		timer.MoveTo(posTimerOffScreen, 0.4f, baseDelay, EaseType.easeInCirc);
 		
 		mainGUI.openMenu(1);
 	}

@@ -94,7 +94,7 @@ public class InmatesController : MonoBehaviour {
 			newInmate.GetComponent<Animator>().speed = 2f;
 
 			// Decide which side of the screen the inmate comes from
-			if(sideRange > 100) {
+			if(sideRange >= 50) {
 				newInmate.transform.localScale = new Vector3(inmateScale, inmateScale);
 				newInmate.transform.localPosition = new Vector3(
 					rightsideRangePoint.x, 

@@ -31,7 +31,7 @@ public class ScoreScript : MonoBehaviour {
 	public void countCombo()
 	{
 		comboCount++;
-		if(comboCount % 50 == 0){
+		if(comboCount % comboLife == 0){
 			addLife();
 		}
 		computeScore();

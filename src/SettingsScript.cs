@@ -22,6 +22,7 @@ public class SettingsScript : MonoBehaviour {
 	private GameGuiScript gameGUI;
 	public AudioClip buttonSound;
 	private bool settingsGuiActive;
+	private bool settingsGuiClosing;
 
 	private Vector3 scale = new Vector3(1, 1, 1);
 	
@@ -112,6 +113,7 @@ public class SettingsScript : MonoBehaviour {
 	public void openConfig(float baseDelay)
 	{
 		settingsGuiActive = true;
+		settingsGuiClosing = false;
 		scale = gameObject.GetComponent<MainGuiScript>().getScale();
 		iTween.ValueTo(gameObject, iTween.Hash(
 		                                         "from" , configPosInicial , 
@@ -132,6 +134,10 @@ public class SettingsScript : MonoBehaviour {
 
 	public void closeConfig(float baseDelay)
 	{
+		if(settingsGuiClosing){
+			return;
+		}
+		settingsGuiClosing = true;
 		iTween.ValueTo(gameObject, iTween.Hash(
 		  "from" , configPosFinal , 
 		  "to" , configPosInicial , 

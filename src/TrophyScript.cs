@@ -88,6 +88,10 @@ public class TrophyScript : MonoBehaviour {
 	
 	//se o gui ta ativo
 	private bool trophyGuiActive = false;
+	private bool trophyGuiClosing = false;
+	
+	//skin vazia das listas
+	private GUISkin scrollSkin;
 	
 	
 	// Use this for initialization
@@ -97,6 +101,7 @@ public class TrophyScript : MonoBehaviour {
 		mainGUI = GameObject.Find("Main Scripts").GetComponent<MainGuiScript>();
 		
 		scoreList = new List<ScoreObject>();
+		scrollSkin = ScriptableObject.CreateInstance<GUISkin>();
 		
 		trophyList.Add (new TrophyObject("avon", iconAvon, "Avon Calling", new TextObject(new Rect(),"1000 makeup delivered. Inmates have just elected you as The Makeup Queen.",
 																							"1000 cosméticos repartidos. Las reclusas acaban de elegirte como la Reina del Maquillaje.",
@@ -138,7 +143,7 @@ public class TrophyScript : MonoBehaviour {
 			Touch tempTouch = Input.touches[0];	
 		
 			if(tempTouch.phase == TouchPhase.Began){
-				if(tempTouch.position.x > Screen.width/2-trophyPosAtual.width/2 && tempTouch.position.x < Screen.width/2+trophyPosAtual.width/2 && tempTouch.position.y > Screen.height/2-trophyPosAtual.height/2 && tempTouch.position.y < Screen.height/2+trophyPosAtual.height/2){
+				if(trophyGuiActive && tempTouch.position.x > Screen.width/2-trophyPosAtual.width/2 && tempTouch.position.x < Screen.width/2+trophyPosAtual.width/2 && tempTouch.position.y > Screen.height/2-trophyPosAtual.height/2 && tempTouch.position.y < Screen.height/2+trophyPosAtual.height/2){
 					Debug.Log("tap");
 					touchInsideScrollView = true;
 				}
@@ -208,7 +213,7 @@ public class TrophyScript : MonoBehaviour {
 			
 			
 			GUISkin originalSkin = GUI.skin;
-			GUI.skin = ScriptableObject.CreateInstance<GUISkin>();
+			GUI.skin = scrollSkin;
 			
 			if(secaoAtual=="pontuacoes"){
 				
@@ -269,6 +274,7 @@ public class TrophyScript : MonoBehaviour {
 	public void openTrophy(float baseDelay){
 		
 		trophyGuiActive = true;
+		trophyGuiClosing = false;
 		scale = gameObject.GetComponent<MainGuiScript>().getScale();
 		
 		//exibe trofeu
@@ -308,6 +314,10 @@ public class TrophyScript : MonoBehaviour {
 	}
 	
 	public void closeTrophy(float baseDelay){
+		if(trophyGuiClosing){
+			return;
+		}
+		trophyGuiClosing = true;
 		
 		//some com o trofeu
 		iTween.ValueTo(gameObject, iTween.Hash("from", trophyPosFinal, "to", trophyPosInicial, "time", 0.6f, "delay", baseDelay+0.2f, "onupdate", "moveTrophy", "easetype", iTween.EaseType.easeInQuart, "oncomplete", "inactivateGui", "oncompletetarget", gameObject));

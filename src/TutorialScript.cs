@@ -5,6 +5,7 @@ public class TutorialScript : MonoBehaviour {
 		
 	//flag se o tutorial esta aberto
 	private bool tutorialAberto = false;
+	private bool tutorialFechando = false;
 	
 	//posicoes iniciais e finais do box
 	private Vector3 scale = new Vector3 (1f,1f,1f);
@@ -146,6 +147,7 @@ public class TutorialScript : MonoBehaviour {
 		
 		//flag to indicate que o tutorial esta aberto
 		tutorialAberto = true;
+		tutorialFechando = false;
 		
 		//scale
 		scale = gameObject.GetComponent<MainGuiScript>().getScale();
@@ -183,6 +185,10 @@ public class TutorialScript : MonoBehaviour {
 	}
 	
 	public void closeTutorial(bool goToGame = false){
+		if(tutorialFechando){
+			return;
+		}
+		tutorialFechando = true;
 		iTween.ValueTo(gameObject, iTween.Hash("from", boxPosFinal, "to", boxPosInicial, "time", 0.6f, "delay", 0f, "onupdate", "moveBox", "easetype", iTween.EaseType.easeInQuart, "oncomplete", "nextAction", "oncompletetarget", gameObject, "oncompleteparams", goToGame));
 	}
 	
