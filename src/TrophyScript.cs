@@ -164,7 +164,7 @@ public class TrophyScript : MonoBehaviour {
 	void OnGUI(){
 		if(trophyGuiActive){
 		
-			Matrix4x4 currScale = GUI.matrix;
+			Matrix4x4 backupMatrix = GUI.matrix;
 			GUI.matrix = Matrix4x4.TRS(new Vector3 (0f,0f,1f), Quaternion.identity, new Vector3 (scale.x,scale.x, 1f));
 		
 			//botao de voltar
@@ -267,7 +267,7 @@ public class TrophyScript : MonoBehaviour {
 				
 			GUI.EndGroup();
 			
-			GUI.matrix = currScale;
+			GUI.matrix = backupMatrix;
 		}
 	}
 	

@@ -224,7 +224,7 @@ public class TutorialScript : MonoBehaviour {
 		
 		if(tutorialAberto){
 			
-			Matrix4x4 currScale = GUI.matrix;
+			Matrix4x4 backupMatrix = GUI.matrix;
 			GUI.matrix = Matrix4x4.TRS(new Vector3 (Screen.width/2,Screen.height/2, 1f), Quaternion.identity, new Vector3 (scale.x,scale.x, 1f));
 			
 			GUI.BeginGroup(boxPosAtual);
@@ -268,7 +268,7 @@ public class TutorialScript : MonoBehaviour {
 				}
 			}
 			
-			GUI.matrix = currScale;
+			GUI.matrix = backupMatrix;
 		}
 	}
 	
