@@ -112,10 +112,10 @@ public class PowerUpsController : MonoBehaviour {
 	private void sortSprites(GameObject go){
 		float z = 10000 - go.transform.position.z * 1000;
 		
-		Component[] inmateTrans = go.GetComponentsInChildren(typeof (SortingOrderUpdate));
-		foreach(SortingOrderUpdate trans in inmateTrans)
+		Component[] sortingScripts = go.GetComponentsInChildren(typeof (SortingOrderUpdate));
+		foreach(SortingOrderUpdate sortingOrderScript in sortingScripts)
 		{
-			trans.z = (int)z;
+			sortingOrderScript.z = (int)z;
 		}
 		
 		Component[] inmateRenders = go.GetComponentsInChildren(typeof (SpriteRenderer));
