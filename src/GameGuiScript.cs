@@ -461,7 +461,7 @@ public class GameGuiScript : MonoBehaviour {
 
 			// The menu is drawn every frame even when hidden; it is only out of view because its
 			// rect sits at y -1500.
-			GUI.Box(new Rect(0, 0, 336, 464), string.Empty, pauseBoxStyle);
+			GUI.Box(new Rect(0, 0, pauseMenuPosFinal.width, pauseMenuPosFinal.height), string.Empty, pauseBoxStyle);
 			
 			if(GUI.Button(new Rect(13, 35, 310, 100), string.Empty, backButtonStyle)) {
 				unpause(0f);

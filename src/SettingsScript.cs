@@ -195,7 +195,7 @@ public class SettingsScript : MonoBehaviour {
 			GUI.matrix = Matrix4x4.TRS(new Vector3(Screen.width/2, Screen.height/2, 1f), Quaternion.identity, new Vector3(scale.x, scale.x, 1.0f)); 
 			
 			GUI.BeginGroup(configPosAtual);
-				GUI.Box(new Rect(0, 0, 427, 506), string.Empty, currentStyle);
+				GUI.Box(new Rect(0, 0, configPosFinal.width, configPosFinal.height), string.Empty, currentStyle);
 				musicBool = GUI.Toggle(new Rect(295, 75, 96, 55), musicBool, string.Empty, toggleStyle);
 				
 				if(musicBool && !PreviewLabs.PlayerPrefs.GetBool("music")){
