@@ -543,7 +543,7 @@ public class GameGuiScript : MonoBehaviour {
 				// Puts the row above the panel's top edge with a 10-unit gap. With height 400:
 				// -200 - 10 - 90 = -300.
 				float initHeightPos = -gameOverPosAtual.height/2 - 10 - sizeIcon;
-				GUI.BeginGroup(new Rect(initWidthPos, initHeightPos, (float)iconBadges.Count*(sizeIcon + 10), sizeIcon));
+				GUI.BeginGroup(new Rect(initWidthPos, initHeightPos, iconBadges.Count*(sizeIcon + 10), sizeIcon));
 
 				for(int i = 0; i < iconBadges.Count; i++) {
 					// A toggle forced to true shows each style in its "on" look and cannot be
